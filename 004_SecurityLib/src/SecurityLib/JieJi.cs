@@ -1,0 +1,10 @@
+namespace SecurityLib
+{
+    public class SecuritySelf
+    {
+        public SecuritySelf()
+        {
+            
+        }
+    }
+}

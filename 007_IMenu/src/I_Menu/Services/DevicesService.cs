@@ -1,0 +1,9 @@
+namespace I_Menu.Services
+{
+    public class DevicesService
+    {
+        public DevicesService()
+        {
+        }
+    }
+}
