@@ -50,6 +50,9 @@ namespace I_Menu.Hubs
                             case JTokenType.String:
                                 ArgsList.Add(Convert.ToString(item));
                                 break;
+                            case JTokenType.Boolean:
+                                ArgsList.Add(Convert.ToBoolean(item));
+                                break;
                         }
                     }
                 }
@@ -61,7 +64,7 @@ namespace I_Menu.Hubs
                     _logger.LogDebug("sendDisplayConfig");
                 }
 
-                if (param.MethodID.Contains("Switch") || param.MethodID.Contains("Rescan"))
+                if (param.MethodID.Contains("Switch") || param.MethodID.Contains("Rescan") || param.MethodID.Equals("SetMonitor") || param.MethodID.Equals("Reset"))
                 {
                     Clients.All.SendAsync("receiveConfigData", _displayService.GetDisplayConfig());
                     Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySuppost());

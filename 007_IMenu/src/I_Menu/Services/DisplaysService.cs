@@ -116,7 +116,12 @@ namespace I_Menu.Services
 
         public void SetDisplayPowerStandby()
         {
-            _displaysContext.SetDisplayPowerOff();
+            _displaysContext.SetDisplayPowerStandby();
+        }
+
+        public void SetDisplayPowerScheduleWeek(string stWeek, bool bWeekCheck)
+        {
+            _displaysContext.SetDisplayPowerScheduleWeek(stWeek, bWeekCheck);
         }
 
         public void SetMute(bool bMute)

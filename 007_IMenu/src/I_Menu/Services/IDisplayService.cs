@@ -1,7 +1,7 @@
 using CSDDCHelperLib;
 using System;
 
-namespace I_Menu.Services
+namespace I_Menu.Interfaces
 {
     public interface IDisplayService
     {

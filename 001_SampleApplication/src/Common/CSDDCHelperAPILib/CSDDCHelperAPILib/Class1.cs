@@ -22,7 +22,7 @@ namespace CSDDCHelperAPILib
 
         public static stDisplayPackage_T stDisplayPackage_t;
         public static stMonitorCapPackage_T stMonitorCapPackage_t;
-        public static stMonitorEDIDInfo_T stMonitorEDIDInfo_t;
+        public static CSDDCHelperAPILib.stMonitorEDIDInfo_T stMonitorEDIDInfo_t;
         public static stMonitorSNDeal_T stMonitorSNDeal_t;
 
         #region Base DDC Class
@@ -74,7 +74,7 @@ namespace CSDDCHelperAPILib
 
 
         [DllImport("DDCHelperLib.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
-        private static extern int DDCSupportJudge_C(int DispIndex, ref stMonitorEDIDInfo_T stMonitorEDIDInfo_t);
+        private static extern int DDCSupportJudge_C(int DispIndex, ref CSDDCHelperAPILib.stMonitorEDIDInfo_T stMonitorEDIDInfo_t);
 
     
         [DllImport("DDCHelperLib.dll", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
@@ -390,7 +390,7 @@ namespace CSDDCHelperAPILib
         /// <returns></returns>
         public static bool DDCSupportJudge_CS(int DispIndex)
         {
-            stMonitorEDIDInfo_t = new stMonitorEDIDInfo_T();
+            stMonitorEDIDInfo_t = new CSDDCHelperAPILib.stMonitorEDIDInfo_T();
             int i32Ret = 0;
             lock (DDCCIDrvLock)
             {
@@ -565,6 +565,16 @@ namespace CSDDCHelperAPILib
                 logDDCDrvRecord(CWinSysGetCodeFile.GetLineNum(), struBuf.sLogBuf);
                 return iResult;
             }
+        }
+
+        public static int getStandardDDCCIValue_CS(int DispIndex, CGMenuStdVCPCmd.eVCPOpCode_E eVCPOpCode_e, ref int iMaxValue)
+        {
+            return getStandardDDCCIValue_CS(DispIndex, (StdVcpCommands.eVCPOpCode_E)eVCPOpCode_e, ref iMaxValue);
+        }
+
+        public static int setStandardDDCCIValue_CS(int DispIndex, CGMenuStdVCPCmd.eVCPOpCode_E eVCPOpCode_e, int i32Value)
+        {
+            return setStandardDDCCIValue_CS(DispIndex, (StdVcpCommands.eVCPOpCode_E)eVCPOpCode_e, i32Value);
         }
         #endregion
 

@@ -18,6 +18,7 @@ using System.Threading;
 using static CSDDCHelperAPILib.VCPCodeCmd.CGMenuStdVCPCmd;
 using static CSDDCHelperLib.VCPCodeCmd.CSmartControlBRISALIOExtCmd;
 using Timer = System.Timers.Timer;
+using PowerMode_E = CSDDCHelperAPILib.VCPCodeCmd.CGMenuStdVCPCmd.PowerMode_E;
 
 namespace I_Menu.Data
 {
@@ -330,6 +331,7 @@ namespace I_Menu.Data
         public void SetDisplayGamma(string stDisplayGamma)
         {
             if (stDisplayGamma == curDisplay.displayConfig.colorConfig.Gamma) return;
+            if (!_commonContext.CheckParam<Gamma_E>(ref stDisplayGamma)) return;
             curDisplay.displayConfig.colorConfig.Gamma = stDisplayGamma;
             DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x72_GammaSet, (int)Enum.Parse(typeof(Gamma_E), stDisplayGamma));
         }

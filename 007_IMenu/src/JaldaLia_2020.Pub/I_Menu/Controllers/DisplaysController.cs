@@ -96,6 +96,7 @@ namespace I_Menu.Controllers
         [Route("ColorTemplate")]
         public IActionResult ColorTemplate(int iColorTemplate)
         {
+            _displayService.SetColorTemplate(iColorTemplate + "K");
             return Ok(_displayService.GetDisplayInfo());
         }
     }

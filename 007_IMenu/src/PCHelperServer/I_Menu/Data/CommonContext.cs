@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Reflection;
-using CSDDCHelperAPILib.VCPCodeCmd.CGMenuStdVCPCmd;
+using CSDDCHelperAPILib.VCPCodeCmd;
 using CSDDCHelperAPILib;
 using CToolClassLib.StrDeal;
 using CStorageLib.XMLConfig;
