@@ -95,12 +95,13 @@ int ChangeDisplaySettingsExA(const char *device, DEVMODEA *dm, void *hwnd, unsig
     unsigned int w = (dm->dmFields & DM_PELSWIDTH) ? dm->dmPelsWidth : (orientation % 2 ? cur->h : cur->w);
     unsigned int h = (dm->dmFields & DM_PELSHEIGHT) ? dm->dmPelsHeight : (orientation % 2 ? cur->w : cur->h);
     unsigned int hz = (dm->dmFields & DM_DISPLAYFREQUENCY) ? dm->dmDisplayFrequency : cur->hz;
+    unsigned int pw = w, ph = h;
     if (orientation % 2) { unsigned int t = w; w = h; h = t; }
     for (int i = 0; i < a->nmodes; i++) {
         if (a->modes[i].w == w && a->modes[i].h == h && a->modes[i].hz == hz) {
             a->cur = i;
             a->orientation = orientation;
-            fprintf(stderr, "user32: ChangeDisplaySettingsEx %s %ux%u@%uHz orientation %u\n", a->name, w, h, hz, orientation * 90);
+            fprintf(stderr, "user32: ChangeDisplaySettingsEx %s %ux%u@%uHz orientation %u\n", a->name, pw, ph, hz, orientation * 90);
             return 0;
         }
     }

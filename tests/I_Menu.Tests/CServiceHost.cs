@@ -80,6 +80,10 @@ namespace I_Menu.Tests
         /// <summary>The simulated monitor's current value of a VCP code, from the state file.</summary>
         public int iMonitorValue(int iMonitor, int iCode)
         {
+            if (!File.Exists(sStateFile))
+            {
+                return -1;
+            }
             string sLine = File.ReadAllLines(sStateFile).Last(x => x.StartsWith("V " + iMonitor + " " + iCode.ToString("X2") + " "));
             return int.Parse(sLine.Split(' ')[3]);
         }
