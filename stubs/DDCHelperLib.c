@@ -118,7 +118,10 @@ static void loadState(void)
 static void saveState(void)
 {
     const char *path = getenv("DDCHELPER_STATE_FILE");
-    FILE *f = path ? fopen(path, "w") : NULL;
+    char tmp[4096];
+    if (path == NULL) return;
+    snprintf(tmp, sizeof(tmp), "%s.tmp", path);
+    FILE *f = fopen(tmp, "w");
     if (f == NULL) return;
     for (int i = 0; i < MONITOR_COUNT; i++) {
         for (int j = 0; j < 32 && monitors[i].vcp[j].max != 0; j++)
@@ -127,6 +130,7 @@ static void saveState(void)
             fprintf(f, "E %d %06X %d\n", i, monitors[i].ext[j].key, monitors[i].ext[j].value);
     }
     fclose(f);
+    rename(tmp, path);   /* readers never see a half-written file */
 }
 
 int logDDCDrvClean(void)

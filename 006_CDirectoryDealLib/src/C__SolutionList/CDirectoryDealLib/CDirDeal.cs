@@ -286,7 +286,7 @@ namespace CDirectoryDealLib
 
                 if (File.Exists(sSrcFilePath))
                 {
-                    string s = Path.GetDirectoryName(destFilePath) + @"\" + Path.GetFileName(sSrcFilePath);
+                    string s = Path.GetDirectoryName(destFilePath) + CSeparator.sPathDiv + Path.GetFileName(sSrcFilePath);
                     File.Copy(sSrcFilePath, s, true);
                 }
 

@@ -12,7 +12,7 @@ namespace CSystemLib.Drawing.Text
             try
             {
                 System.Drawing.Text.PrivateFontCollection fonts = new System.Drawing.Text.PrivateFontCollection();
-                fonts.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "font\\" + "Exo2-Bold.ttf");
+                fonts.AddFontFile(AppDomain.CurrentDomain.BaseDirectory + "font" + System.IO.Path.DirectorySeparatorChar + "Exo2-Bold.ttf");
                 fonts.Families[0].IsStyleAvailable(System.Drawing.FontStyle.Regular);
                 fonts.Families[0].IsStyleAvailable(System.Drawing.FontStyle.Bold);
 
