@@ -20,6 +20,7 @@ using ILoggerLib;
 using Microsoft.Win32;
 using SecurityLib.Mac;
 using SecurityLib.MD5Lib;
+using WFCloudPayLocalSystem.Des;
 using Xunit;
 
 namespace Libraries.Tests
@@ -142,6 +143,20 @@ namespace Libraries.Tests
             Assert.Equal("52184E60", Encoding.ASCII.GetString(CMacEcbUtils.getMac(CMacType.CType_E.A0_X9_9, abKey, abInput)));
             Assert.Equal("18EB1E4D", Encoding.ASCII.GetString(CMacEcbUtils.getMac(CMacType.CType_E.A2_X9_19, abKey, abInput)));
             Assert.Equal("F2D6ECD200A1214D", CMacEcbUtils.getMacX919String(CMacType.CType_E.A2_X9_19, "0123456789ABCDEFFEDCBA9876543210", "A856D7477CDCEB1D0F9D9139DCAD657B3FFC3E"));
+        }
+
+        [Fact]
+        public void DesDecodesWhatItEncodes()
+        {
+            byte[] abKey = Convert.FromBase64String("YWJjZGVmZ2hpamtsbW5vcHFyc3R1dnd4");
+            byte[] abIV = { 0x1, 0x2, 0x3, 0x4, 0x5, 0x6, 0x7, 0x8 };
+            byte[] abText = Encoding.UTF8.GetBytes("中国ABCabc123");
+            Assert.Equal(abText, CDESHelper.Des3DecodeCBC(abKey, abIV, CDESHelper.Des3EncodeCBC(abKey, abIV, abText)));
+            string sKey = "0123456789ABCDEFFEDCBA9876543210";
+            Assert.Equal("中国ABC", CDESHelper.Des3DecodeECBString(sKey, CDESHelper.Des3EncodeECBString(sKey, "中国ABC")));
+            Assert.Equal("08D7B4", CDESHelper.Des3EncodeECBgetCheckValue(sKey));
+            Assert.Equal("", CDESHelper.Des3EncodeECBgetCheckValue("0123"));
+            CDESHelper.Test();
         }
 
         [Fact]

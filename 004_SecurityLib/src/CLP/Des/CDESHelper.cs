@@ -57,9 +57,10 @@ namespace WFCloudPayLocalSystem.Des
                 tdsp.Mode = CipherMode.CBC;
                 tdsp.Padding = PaddingMode.PKCS7;
                 CryptoStream cStream = new CryptoStream(mStream, tdsp.CreateDecryptor(key,iv),CryptoStreamMode.Read);
-                byte[] tmp = new byte[data.Length];
-                cStream.Read(tmp, 0, tmp.Length);
-                return tmp;
+                MemoryStream tmp = new MemoryStream();
+                cStream.CopyTo(tmp);
+                cStream.Close();
+                return tmp.ToArray();
             }
             catch (CryptographicException e)
             {
@@ -114,9 +115,10 @@ namespace WFCloudPayLocalSystem.Des
                 tdsp.Mode = CipherMode.ECB;
                 tdsp.Padding = PaddingMode.None;
                 CryptoStream cStream = new CryptoStream(mStream, tdsp.CreateDecryptor(key, iv), CryptoStreamMode.Read);
-                byte[] tmp = new byte[data.Length];
-                cStream.Read(tmp, 0, tmp.Length);
-                return tmp;
+                MemoryStream tmp = new MemoryStream();
+                cStream.CopyTo(tmp);
+                cStream.Close();
+                return tmp.ToArray();
             }
             catch (CryptographicException e)
             {
@@ -133,7 +135,9 @@ namespace WFCloudPayLocalSystem.Des
             byte[] inputByteArray = ed.GetBytes("中国ABCabc123");
 
             Console.WriteLine("ECB模式:");
-            byte[] ecb = Des3EncodeECB(rgbKey, rgbIV, inputByteArray);
+            byte[] ecbInput = inputByteArray;
+            Array.Resize(ref ecbInput, (ecbInput.Length + 7) / 8 * 8);
+            byte[] ecb = Des3EncodeECB(rgbKey, rgbIV, ecbInput);
             byte[] ecbD = Des3DecodeECB(rgbKey, rgbIV, ecb);
             Console.WriteLine(Convert.ToBase64String(ecb));
             Console.WriteLine(Encoding.UTF8.GetString(ecbD));
@@ -160,8 +164,10 @@ namespace WFCloudPayLocalSystem.Des
             byte[] enDataEcode = StringDeal.stringToabByte(Encrypt3DesData);
             //解密报文
             byte[] deDataEcode = Des3DecodeECB(rgbDZKey, rgbIV, enDataEcode);
+            if (null == deDataEcode)
+            { return string.Empty; }
 
-            string sCoverToString = Encoding.Default.GetString(deDataEcode);
+            string sCoverToString = Encoding.UTF8.GetString(deDataEcode).TrimEnd('\0');
             return sCoverToString;
 
         }
@@ -219,12 +225,12 @@ namespace WFCloudPayLocalSystem.Des
                     //返回空，是因为防止正常密钥校验返回错误
                     return string.Empty;
                 }
+                sKeyCheckV=sKeyCheckV.Substring(0,6);
             }
             catch (Exception)
             {
                 
             }
-            sKeyCheckV=sKeyCheckV.Substring(0,6);
             return sKeyCheckV; 
         }
 
