@@ -15,6 +15,11 @@ namespace I_Menu.Tests
             public int iValue { get; set; }
         }
 
+        public class CPlain
+        {
+            public string sName { get; set; }
+        }
+
         [Fact]
         public void XmlConfigSavesLoadsAndCompares()
         {
@@ -27,6 +32,10 @@ namespace I_Menu.Tests
             Assert.Equal(70, cLoaded.iValue);
             Assert.True(CXMLConfigManage.serializeObjToStrCompare(cSample, cLoaded));
             Assert.False(CXMLConfigManage.serializeObjToStrCompare(cSample, new CSample { sName = "B27D", iValue = 71 }));
+
+            CXMLConfigManage.SaveXMLConfig(new CPlain { sName = "V22A" }, sPath);
+            CXMLConfigManage.LoadXMLConfig(ref cLoaded, sPath);
+            Assert.Equal("B27D", cLoaded.sName);
         }
 
     }

@@ -54,6 +54,7 @@ namespace Libraries.Tests
             Assert.Equal(new[] { "1.0.3", "10240", "2026-11-20" }, new[] { cRead.Version, cRead.Size, cRead.dateTime });
             Assert.True(CXMLProduce.XMLNodeJudgeExist(sPath, cMenu));
             Assert.False(CXMLProduce.XMLNodeJudgeExist(sPath, new CXMLUpgrade { FileName = "Missing.dll", Version = "9.9", Size = "1", dateTime = "2000-01-01" }));
+            Assert.False(CXMLProduce.XMLNodeJudgeExist(sPath, new CXMLUpgrade { FileName = "New.dll", Version = "1.2.0", Size = "20480", dateTime = "2026-12-01" }));
         }
 
         [Fact]

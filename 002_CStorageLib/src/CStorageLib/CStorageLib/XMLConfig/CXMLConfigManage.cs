@@ -40,12 +40,15 @@ namespace CStorageLib.XMLConfig
                 { ILoggerLib.CILogger.Logger.LogInfo(LOG_TAG, "sConfigFileName=" + sConfigFileNameTmp); }
 
                 StreamReader sr = File.OpenText(sConfigFileNameTmp);
-                XmlSerializer xmlSer = new XmlSerializer(obj.GetType());
+                try
+                {
+                    XmlSerializer xmlSer = new XmlSerializer(obj.GetType());
 
-                Object newObj = xmlSer.Deserialize(sr);
-                obj = (T)newObj;
-
-                sr.Close();
+                    Object newObj = xmlSer.Deserialize(sr);
+                    obj = (T)newObj;
+                }
+                finally
+                { sr.Close(); }
             }
         }
 
@@ -56,14 +59,16 @@ namespace CStorageLib.XMLConfig
         /// <param name="obj"></param>
         public static void SaveXMLConfig<T>(T obj, string sConfigFileNameTmp)
         {
-            StreamWriter sw = File.CreateText(sConfigFileNameTmp);
             Type ObjType = obj.GetType();
             if (ObjType.IsSerializable)
             {
                 XmlSerializer xmlSer = new XmlSerializer(ObjType);
-                xmlSer.Serialize(sw, obj);
+                StreamWriter sw = File.CreateText(sConfigFileNameTmp);
+                try
+                { xmlSer.Serialize(sw, obj); }
+                finally
+                { sw.Close(); }
             }
-            sw.Close();
         }
 
 

@@ -95,17 +95,20 @@ namespace CStorageLib.XMLConfig
                 XmlElement xmlElement = (XmlElement)xmlNode;
                 if (xmlElement.Name == CXMLUpgrade.UpgradeFileInfo)
                 {
+                    int iSame = 0;
                     foreach (XmlNode x in xmlElement.ChildNodes)
                     {
                         XmlElement xmlElementtmp = (XmlElement)x;
                         foreach (System.Reflection.PropertyInfo pt in p)
                         {
-                            if (xmlElementtmp.Name.Equals(pt.Name) && pt.GetValue(CXMLUpgrade_c, null).Equals(xmlElementtmp.InnerText))
+                            if (xmlElementtmp.Name.Equals(pt.Name) && Convert.ToString(pt.GetValue(CXMLUpgrade_c, null)).Equals(xmlElementtmp.InnerText))
                             {
-                                return true;
+                                iSame++;
                             }
                         }
                     }
+                    if (iSame == p.Length)
+                    { return true; }
                 }
             }
             return false;

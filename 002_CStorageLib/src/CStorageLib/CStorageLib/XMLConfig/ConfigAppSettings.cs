@@ -116,7 +116,7 @@ namespace CStorageLib.ConfigSetting
             try
             {
                 doc.Load(path);
-                xe = (XmlElement)doc.SelectSingleNode("//" + (NodesName)).SelectSingleNode("//add[@" + KeyName + "=\"" + appKey + "\"]");
+                xe = (XmlElement)doc.SelectSingleNode("//" + (NodesName)).SelectSingleNode("add[@" + KeyName + "=\"" + appKey + "\"]");
 
                 if (xe != null)
                     return xe.GetAttribute(ValueName);
@@ -144,7 +144,7 @@ namespace CStorageLib.ConfigSetting
                 doc.Load(path);
 
                 XmlNode xn = doc.SelectSingleNode("//appSettings");
-                XmlElement xe = (XmlElement)xn.SelectSingleNode("//add[@key=\"" + appKey + "\"]");
+                XmlElement xe = (XmlElement)xn.SelectSingleNode("add[@key=\"" + appKey + "\"]");
 
                 if (xe != null)
                 {
@@ -180,7 +180,7 @@ namespace CStorageLib.ConfigSetting
             try
             {
                 doc.Load(sPath);
-                xe = (XmlElement)doc.SelectSingleNode("//appSettings").SelectSingleNode("//add[@key=\"" + appKey + "\"]");
+                xe = (XmlElement)doc.SelectSingleNode("//appSettings").SelectSingleNode("add[@key=\"" + appKey + "\"]");
 
                 if (xe != null)
                 { return xe.GetAttribute("value"); }
