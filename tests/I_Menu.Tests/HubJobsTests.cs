@@ -83,6 +83,7 @@ namespace I_Menu.Tests
                 hub.SetDevices("SetAutomatic", "{\"bAutomatic\":true}");
                 host.SetMonitorValue(0, 0xAA, 3);
                 CHubClient.Next(hub.configData, x => sOrientation(x) == "180°");
+                CServiceHost.Until(() => host.sStdErr.Contains(@"\\.\DISPLAY1 1920x1080@60Hz orientation 180"));
 
                 hub.SetDevices("SetAutomatic", "{\"bAutomatic\":false}");
                 host.SetMonitorValue(0, 0xAA, 4);

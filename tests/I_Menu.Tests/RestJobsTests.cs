@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
 using SecurityLib.MD5Lib;
 using Xunit;
 
@@ -56,6 +58,14 @@ namespace I_Menu.Tests
                 JsonElement picture = host.Get("CurrentDisplay").GetProperty("pictureConfig");
                 Assert.Equal(33, picture.GetProperty("brightness").GetInt32());
                 Assert.Equal(44, picture.GetProperty("contrast").GetInt32());
+
+                for (int iContrast = 71; iContrast <= 75; iContrast++)
+                {
+                    Task.WaitAll(Enumerable.Range(0, 41).Select(i => host.client.PutAsync(host.sUrl + "/api/Devices/Displays/" + (i == 20 ? "Contrast?Contrast=" + iContrast : "Brightness?Brightness=" + (20 + i)), null)).ToArray());
+                    CServiceHost.Until(() => host.iMonitorValue(0, 0x12) == iContrast, 5);
+                }
+                Thread.Sleep(1000);
+                Assert.Equal(host.Get("CurrentDisplay").GetProperty("pictureConfig").GetProperty("brightness").GetInt32(), host.iMonitorValue(0, 0x10));
             }
         }
 

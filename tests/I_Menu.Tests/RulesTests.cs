@@ -16,6 +16,12 @@ namespace I_Menu.Tests
     /// <summary>The rules the display jobs rest on: capabilities parsing, enum names, the INI check, display modes.</summary>
     public class RulesTests
     {
+        public class CNode
+        {
+            public static CNode cDefault = new CNode();
+            public List<string> aListName = new List<string>();
+        }
+
         private const string sCaps = "(prot(monitor)cmds(01 F3)vcp(02 10 14(01 05 08) 60(0F 11) 86(01 02 04) CC(02 03)) mccs_ver(2.2))";
 
         [Fact]
@@ -63,6 +69,16 @@ namespace I_Menu.Tests
             Assert.False(commonContext.CheckParam<CSmartControlBRISALIOExtCmd.Language_E>(ref sParam));
             Assert.Equal("FRENCH", commonContext.GetEnumName(typeof(CSmartControlBRISALIOExtCmd.Language_E), 0x03));
             Assert.Equal("", commonContext.GetEnumName(typeof(CSmartControlBRISALIOExtCmd.Language_E), 0x99));
+        }
+
+        [Fact]
+        public void CommonContextDeepCopiesListsWithoutStatics()
+        {
+            CNode cNode = new CNode();
+            cNode.aListName.Add("B27D");
+            CNode cCopy = new CommonContext(NullLogger<CommonContext>.Instance).DeepCopy(cNode);
+            cNode.aListName[0] = "V22A";
+            Assert.Equal(new[] { "B27D" }, cCopy.aListName);
         }
 
         [Fact]

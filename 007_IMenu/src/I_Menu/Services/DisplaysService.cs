@@ -3,6 +3,7 @@ using I_Menu.Entities.DevicesSupport;
 using I_Menu.Interfaces;
 using Newtonsoft.Json;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -11,9 +12,9 @@ namespace I_Menu.Services
     public class DisplaysService : IDisplayService
     {
         private readonly DisplaysContext _displaysContext;
-        public bool isDo = false;
+        public ConcurrentDictionary<string, bool> isDo = new ConcurrentDictionary<string, bool>();
 
-        public Dictionary<string, int> TempValues = new Dictionary<string, int>();
+        public ConcurrentDictionary<string, int> TempValues = new ConcurrentDictionary<string, int>();
 
 
         public DisplaysService(DisplaysContext displaysContext)
@@ -242,17 +243,16 @@ namespace I_Menu.Services
 
         public void FrequentSet(string NewValue, Action<int> setAction, Func<int> getAction)
         {
-            if (!isDo)
+            if (isDo.TryAdd(NewValue, true))
             {
                 Task.Run(() =>
                 {
-                    isDo = true;
                     setAction(TempValues[NewValue]);
                     while (TempValues[NewValue] != getAction())
                     {
                         setAction(TempValues[NewValue]);
                     }
-                    isDo = false;
+                    isDo.TryRemove(NewValue, out _);
                 });
             }
         }

@@ -121,6 +121,10 @@ namespace I_Menu.Data
             // 读取当前显示器支持的分辨率
             display.displaySupport.G_aListDisplayName = G_aListDisplayName;
             MapStruct(display.displayConfig.displayInfo, DDCHelperAPI.stMonitorEDIDInfo_t);
+            // 获取当前显示器的分辨率和刷新率
+            display.displayConfig.pictureConfig.curResolution = CWinSysDisplay.CCurDisplaySetting_c.curResolutionDisplayFrequency;
+            display.displaySupport.ResolutionSupportList = CWinSysDisplay.getAllDisplaySetting(sDeviceName).ToList();
+            display.displayConfig.setupConfig.curOrientation = CWinSysDisplay.CCurDisplaySetting_c.curOrientation;
             if (!display.displayConfig.displayInfo.G_bSupportDDCCICommand) return;
 
             int outvalue = 0;
@@ -152,9 +156,6 @@ namespace I_Menu.Data
                 display.displaySupport.ResolutionNotifier = true;
                 display.displayConfig.pictureConfig.ResolutionNotifier = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, ref outvalue) == 2;
             }
-            // 获取当前显示器的分辨率和刷新率
-            display.displayConfig.pictureConfig.curResolution = CWinSysDisplay.CCurDisplaySetting_c.curResolutionDisplayFrequency;
-            display.displaySupport.ResolutionSupportList = CWinSysDisplay.getAllDisplaySetting(sDeviceName).ToList();
             // 获取当前显示器RGB亮度支持值
             display.displayConfig.colorConfig.Red = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x16_VideoGainRedSet, ref outvalue);
             display.displayConfig.colorConfig.Green = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x18_VideoGainGreenSet, ref outvalue);
@@ -195,7 +196,6 @@ namespace I_Menu.Data
             {
                 display.displaySupport.AutoOrientation = true;
             }
-            display.displayConfig.setupConfig.curOrientation = CWinSysDisplay.CCurDisplaySetting_c.curOrientation;
 
             // 获取当前显示器的OSD语言支持列表
             if (_commonContext.CheckSupportAndGet<Language_E>(eVCPOpCode_E._0xCC_OSDLanguage, ref display.displaySupport.LanguageSupportList))
@@ -294,7 +294,7 @@ namespace I_Menu.Data
         {
             if (stColorTemplate == curDisplay.displayConfig.colorConfig.ColorTemplate) return;
             var enums = from n in Enum.GetNames(typeof(Color_E))
-                        where n.Contains(stColorTemplate)
+                        where n == stColorTemplate || n.EndsWith("__" + stColorTemplate)
                         select n;
             if (!(enums.FirstOrDefault() is string enumValue)) return;
             curDisplay.displayConfig.colorConfig.ColorTemplate = stColorTemplate;
@@ -572,6 +572,7 @@ namespace I_Menu.Data
                         curDisplay.displayConfig.setupConfig.curOrientation = "270°";
                         break;
                 }
+                CWinSysDisplay.setOrientation(curDisplay.displayConfig.setupConfig.curOrientation, sDeviceName);
                 iPreValue = retvalue;
             }
         }

@@ -38,9 +38,15 @@ namespace I_Menu.Data
         public T DeepCopy<T>(T obj)
         {
             if (obj == null || obj is string || obj.GetType().IsValueType) return obj;
+            if (obj is Array aObj)
+            {
+                Array aCopy = Array.CreateInstance(aObj.GetType().GetElementType(), aObj.Length);
+                for (int i = 0; i < aObj.Length; i++) aCopy.SetValue(DeepCopy(aObj.GetValue(i)), i);
+                return (T)(object)aCopy;
+            }
 
             var result = Activator.CreateInstance(obj.GetType());
-            var fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance);
+            var fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (var field in fields)
             {
                 try { field.SetValue(result, DeepCopy(field.GetValue(obj))); }
@@ -87,7 +93,7 @@ namespace I_Menu.Data
         {
             foreach (var item in Enum.GetNames(typeof(T)))
             {
-                if (item.Contains(param))
+                if (item == param || item.EndsWith("__" + param))
                 {
                     param = item;
                     return true;
