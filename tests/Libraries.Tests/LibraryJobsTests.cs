@@ -170,11 +170,16 @@ namespace Libraries.Tests
             Assert.True(CDirDeal.copyDirectory(sSrc, sDest));
             Assert.True(File.Exists(Path.Combine(sDest, "sub", "b.txt")));
             Assert.False(CDirDeal.copyDirectory(Path.Combine(sDir, "none"), sDest));
+            Directory.CreateDirectory(Path.Combine(sDir, "blocked", "a.log", "a.log"));
+            Assert.False(CDirDeal.copyDirectory(sSrc, Path.Combine(sDir, "blocked")));
 
             Assert.True(CDirDeal.copyOneFile(Path.Combine(sSrc, "a.log"), Path.Combine(sDir, "copy", "a.log")));
             Assert.False(CDirDeal.copyOneFile(Path.Combine(sSrc, "none.log"), Path.Combine(sDir, "copy", "none.log")));
             Assert.True(CDirDeal.moveOneFile(Path.Combine(sDir, "copy", "a.log"), Path.Combine(sDir, "copy", "moved.log")));
             Assert.True(File.Exists(Path.Combine(sDir, "copy", "moved.log")) && !File.Exists(Path.Combine(sDir, "copy", "a.log")));
+            Assert.False(CDirDeal.moveOneFile(Path.Combine(sDir, "copy", "a.log"), Path.Combine(sDir, "copy", "moved.log")));
+            Assert.False(CDirDeal.replaceFile(Path.Combine(sDir, "copy", "a.log"), Path.Combine(sDir, "copy", "moved.log")));
+            Assert.True(File.Exists(Path.Combine(sDir, "copy", "moved.log")));
 
             Assert.True(CDirDeal.replaceFile(Path.Combine(sSrc, "a.log"), Path.Combine(sDest, "sub", "b.txt")));
             Dictionary<string, string> dicFile;

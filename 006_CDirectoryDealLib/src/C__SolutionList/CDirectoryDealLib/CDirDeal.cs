@@ -101,7 +101,8 @@ namespace CDirectoryDealLib
 
                         if (true == sSuffix.Equals(s) && t.Contains(sNameContain))
                         {
-                            DeleteFile(item);
+                            if (false == DeleteFile(item))
+                                return false;
                         }
                     }                    
                 }
@@ -165,7 +166,8 @@ namespace CDirectoryDealLib
                     // Directory가 없다면 생성
                     Directory.CreateDirectory(destDirectory);
                 }
-                copyFile(sourceDirectory, destDirectory); // 파일 원본폴더 -> 대상폴더 복사
+                if (false == copyFile(sourceDirectory, destDirectory)) // 파일 원본폴더 -> 대상폴더 복사
+                    return false;
 
                 // 하위 폴더 리스트
                 foreach (var directory in Directory.GetDirectories(
@@ -261,6 +263,9 @@ namespace CDirectoryDealLib
         {
             try
             {
+                if (false == File.Exists(sSrcFilePath))
+                    return false;
+
                 if (File.Exists(destFilePath))
                     File.Delete(destFilePath);
 
@@ -281,6 +286,9 @@ namespace CDirectoryDealLib
         {
             try
             {
+                if (false == File.Exists(sSrcFilePath))
+                    return false;
+
                 if (File.Exists(destFilePath))
                     File.Delete(destFilePath);
 
