@@ -390,10 +390,10 @@ namespace CSDDCHelperAPILib
         /// <returns></returns>
         public static bool DDCSupportJudge_CS(int DispIndex)
         {
-            stMonitorEDIDInfo_t = new CSDDCHelperAPILib.stMonitorEDIDInfo_T();
             int i32Ret = 0;
             lock (DDCCIDrvLock)
             {
+                stMonitorEDIDInfo_t = new CSDDCHelperAPILib.stMonitorEDIDInfo_T();
                 AsyncHandle(() =>
                 {
                     i32Ret = DDCSupportJudge_C(DispIndex,ref stMonitorEDIDInfo_t);
@@ -648,18 +648,19 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.iabSendLength = 6;
             stDDCAPIPackage_t.CurValue = i32Value;
 
+            int iResult = 0;
             lock (DDCCIDrvLock)
             {
                 AsyncHandle(() =>
                 {
-                    setBRISALIOExternDDCCIValue_C(ref stDDCAPIPackage_t);
+                    iResult = setBRISALIOExternDDCCIValue_C(ref stDDCAPIPackage_t);
                    
                 });
                 stLogBuf_T struBuf = new stLogBuf_T();
                 logBufGetDDCDrv(ref struBuf);
                 logDDCDrvRecord(CWinSysGetCodeFile.GetLineNum(), struBuf.sLogBuf);
             }
-            return 0;
+            return iResult;
         }
 
         /// <summary>
@@ -724,18 +725,19 @@ namespace CSDDCHelperAPILib
             }
             stDDCAPIPackage_t.iabSendLength = (byte)(1 + iArrayLength);
 
+            int iResult = 0;
             lock (DDCCIDrvLock)
             {
                 AsyncHandle(() =>
                 {
-                    setBRISALIOExternDDCCIValue_C(ref stDDCAPIPackage_t);
+                    iResult = setBRISALIOExternDDCCIValue_C(ref stDDCAPIPackage_t);
                     
                 });
                 stLogBuf_T struBuf = new stLogBuf_T();
                 logBufGetDDCDrv(ref struBuf);
                 logDDCDrvRecord(CWinSysGetCodeFile.GetLineNum(), struBuf.sLogBuf);
             }
-            return 0;
+            return iResult;
         }
 
         #endregion
