@@ -13,22 +13,22 @@ namespace ILoggerLib
 
         public void LogWarn(Type LOG_TAG, object message)
         {
-            _Logger.Warn(message);
+            NLog.LogManager.GetLogger(LOG_TAG.FullName).Warn(message);
         }
 
         public void LogDebug(Type LOG_TAG, object message)
         {
-            _Logger.Debug(message);
+            NLog.LogManager.GetLogger(LOG_TAG.FullName).Debug(message);
         }
 
         public void LogInfo(Type LOG_TAG, object message)
         {
-            _Logger.Info(message);
+            NLog.LogManager.GetLogger(LOG_TAG.FullName).Info(message);
         }
 
         public void LogError(Type LOG_TAG, object message)
         {
-            _Logger.Error(message);
+            NLog.LogManager.GetLogger(LOG_TAG.FullName).Error(message);
         }
     }
 
