@@ -11,6 +11,7 @@ namespace CSystemLib.TimersSelf
             timer.Elapsed += (sender, e) =>
             {
                 timer.Enabled = false;
+                timer.Dispose();
                 action();
             };
             timer.AutoReset = false;

@@ -268,7 +268,7 @@ namespace CSystemLib.User32
 
 
 
-        public static void SetMonitorMode(int type)
+        public static bool SetMonitorMode(int type)
         {
             uint changeType;
             switch (type)
@@ -294,7 +294,7 @@ namespace CSystemLib.User32
                     break;
             }
 
-            SetDisplayConfig(0, IntPtr.Zero, 0, IntPtr.Zero, changeType);
+            return (int)SetDisplayConfig(0, IntPtr.Zero, 0, IntPtr.Zero, changeType) == 0;
 
 
         }

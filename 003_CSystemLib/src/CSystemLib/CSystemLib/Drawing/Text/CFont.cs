@@ -18,11 +18,13 @@ namespace CSystemLib.Drawing.Text
 
                 G_sFontFamily = new System.Drawing.FontFamily(fonts.Families[0].Name, fonts);
 
-                if (new System.Drawing.Font(G_sFontFamily, ControlFont.Size, ControlFont.Style) == null)
+                System.Drawing.Font fontTest = new System.Drawing.Font(G_sFontFamily, ControlFont.Size, ControlFont.Style);
+                if (fontTest == null)
                 {
                     G_sFontFamily = null;
                     System.GC.Collect();
                 }
+                fontTest.Dispose();
             }
             catch (System.Exception)
             {
