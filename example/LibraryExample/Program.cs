@@ -83,9 +83,11 @@ namespace LibraryExample
             Console.WriteLine("process open " + CProcess.fnJudgeProcessOpen(Process.GetCurrentProcess().ProcessName) + " " + CProcess.fnJudgeProcessOpen("NoSuchProcess"));
             string sExe = System.Reflection.Assembly.GetEntryAssembly().Location;
             CRegistryKey.BootStartUp(sExe, true);
-            Console.WriteLine("run entry " + Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run").GetValue(Path.GetFileName(sExe)));
+            using (Microsoft.Win32.RegistryKey runKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run"))
+            { Console.WriteLine("run entry " + runKey.GetValue(Path.GetFileName(sExe))); }
             CRegistryKey.BootStartUp(sExe, false);
-            Console.WriteLine("run entry removed " + (Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run").GetValue(Path.GetFileName(sExe)) == null));
+            using (Microsoft.Win32.RegistryKey runKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run"))
+            { Console.WriteLine("run entry removed " + (runKey.GetValue(Path.GetFileName(sExe)) == null)); }
             FontFamily fontFamily = null;
             CFont.fnFontIni(ref fontFamily, new Font(FontFamily.GenericSansSerif, 10));
             Console.WriteLine("font " + (fontFamily == null ? "null" : fontFamily.Name));
