@@ -65,6 +65,7 @@ namespace I_Menu.Tests
                 Assert.Equal(80, host.iMonitorValue(0, 0x62));
                 hub.SetDevices("SetLanguage", "{\"stLanguage\":\"FRENCH\"}");
                 Assert.Equal(0x03, host.iMonitorValue(0, 0xCC));
+                Assert.Equal("FRENCH", host.Get("CurrentDisplay").GetProperty("setupConfig").GetProperty("language").GetString());
                 hub.SetDevices("SetLanguage", "{\"stLanguage\":\"KLINGON\"}");
                 Assert.Equal(0x03, host.iMonitorValue(0, 0xCC));
             }

@@ -250,7 +250,7 @@ namespace I_Menu.Data
         {
             if (stPictureFormat == curDisplay.displayConfig.pictureConfig.PictureFormat) return;
             if (!_commonContext.CheckParam<PictureFormat_E>(ref stPictureFormat)) return;
-            curDisplay.displayConfig.pictureConfig.PictureFormat = stPictureFormat;
+            curDisplay.displayConfig.pictureConfig.PictureFormat = stPictureFormat.Split("__")[1];
             DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x86_DisplayScaling, (int)Enum.Parse(typeof(PictureFormat_E), stPictureFormat));
         }
 
@@ -332,7 +332,7 @@ namespace I_Menu.Data
         {
             if (stDisplayGamma == curDisplay.displayConfig.colorConfig.Gamma) return;
             if (!_commonContext.CheckParam<Gamma_E>(ref stDisplayGamma)) return;
-            curDisplay.displayConfig.colorConfig.Gamma = stDisplayGamma;
+            curDisplay.displayConfig.colorConfig.Gamma = stDisplayGamma.Split("__")[1];
             DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x72_GammaSet, (int)Enum.Parse(typeof(Gamma_E), stDisplayGamma));
         }
 
@@ -445,7 +445,7 @@ namespace I_Menu.Data
         {
             if (curDisplay.displayConfig.setupConfig.Language == stLanguage) return;
             if (!_commonContext.CheckParam<Language_E>(ref stLanguage)) return;
-            curDisplay.displayConfig.setupConfig.Language = stLanguage;
+            curDisplay.displayConfig.setupConfig.Language = stLanguage.Split("__")[1];
             DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xCC_OSDLanguage, (int)Enum.Parse(typeof(Language_E), stLanguage));
         }
 
