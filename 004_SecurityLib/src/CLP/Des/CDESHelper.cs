@@ -190,6 +190,8 @@ namespace WFCloudPayLocalSystem.Des
                 }
             }
             byte[] deDataEcode = Des3EncodeECB(rgbDZKey, rgbIV, arrayInput);
+            if (null == deDataEcode)
+            { return string.Empty; }
 
             string sCoverToString = StringDeal.byteToString(deDataEcode);
             return sCoverToString;
