@@ -124,8 +124,11 @@ namespace I_Menu.Data
             // 获取当前显示器的分辨率和刷新率
             display.displayConfig.pictureConfig.curResolution = CWinSysDisplay.CCurDisplaySetting_c.curResolutionDisplayFrequency;
             display.displaySupport.ResolutionSupportList = CWinSysDisplay.getAllDisplaySetting(sDeviceName).ToList();
-            display.displayConfig.setupConfig.curOrientation = CWinSysDisplay.CCurDisplaySetting_c.curOrientation;
-            if (!display.displayConfig.displayInfo.G_bSupportDDCCICommand) return;
+            if (!display.displayConfig.displayInfo.G_bSupportDDCCICommand)
+            {
+                display.displayConfig.setupConfig.curOrientation = CWinSysDisplay.CCurDisplaySetting_c.curOrientation;
+                return;
+            }
 
             int outvalue = 0;
             int retvalue;
@@ -196,6 +199,7 @@ namespace I_Menu.Data
             {
                 display.displaySupport.AutoOrientation = true;
             }
+            display.displayConfig.setupConfig.curOrientation = CWinSysDisplay.CCurDisplaySetting_c.curOrientation;
 
             // 获取当前显示器的OSD语言支持列表
             if (_commonContext.CheckSupportAndGet<Language_E>(eVCPOpCode_E._0xCC_OSDLanguage, ref display.displaySupport.LanguageSupportList))
