@@ -13,9 +13,15 @@ namespace CSystemLib.DiagnosticSelf.ProcessSelf
 
             foreach (System.Diagnostics.Process p in Process.GetProcesses(System.Environment.MachineName))
             {
-                if (sProcessName.Equals(p.ProcessName))
+                try
                 {
-                    return true;
+                    if (sProcessName.Equals(p.ProcessName))
+                    {
+                        return true;
+                    }
+                }
+                catch (System.InvalidOperationException)
+                {//程式已結束
                 }
             }
             return false;
