@@ -69,7 +69,7 @@ namespace I_Menu.Controllers
         public IActionResult DisplaySupport()
         {
             _logger.LogInformation(1, "NLog injected into DisplaysController");
-            return Ok(_displayService.GetDisplaySuppost());
+            return Ok(_displayService.GetDisplaySupport());
         }
 
        

@@ -8,6 +8,7 @@ using System.Timers;
 using Microsoft.Extensions.Logging;
 
 using CSDDCHelperAPILib;
+using CSDDCHelperAPILib.VCPCodeCmd;
 using CSDDCHelperLib.VCPCodeCmd;
 using CToolClassLib;
 using CToolClassLib.Sys;
@@ -45,8 +46,8 @@ namespace I_Menu.Data
         private PowerMode_E curPowerMode_E = PowerMode_E._01_ON;
 
 
-        private const long MaxMillisecondsTimeout = 4000L;
-        private const string AppendText = "timer_Rotate";
+        private const long RotateIntervalMilliseconds = 4000L;
+        private const string RotateTimerName = "timer_Rotate";
         private long lWithoutOperateTimeSave;
         public Timer AutomaticTimer = new Timer();
         private int iPreValue = 0;
@@ -59,7 +60,7 @@ namespace I_Menu.Data
             _logger = logger;
             DisplayDDCInit(LoadDisplayNameByXml());
             DisplayInit();
-            EvenInit();
+            EventInit();
         }
 
         private void DisplayDDCInit(string displayName = null)
@@ -157,7 +158,7 @@ namespace I_Menu.Data
             if (_commonContext.CheckSupport(eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet))
             {
                 display.displaySupport.ResolutionNotifier = true;
-                display.displayConfig.pictureConfig.ResolutionNotifier = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, ref outvalue) == 2;
+                display.displayConfig.pictureConfig.ResolutionNotifier = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, ref outvalue) == (int)ResolutionNotifier_E.ResolutionNotifier__On;
             }
             // 获取当前显示器RGB亮度支持值
             display.displayConfig.colorConfig.Red = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x16_VideoGainRedSet, ref outvalue);
@@ -211,7 +212,7 @@ namespace I_Menu.Data
         }
 
         // 事件初始化
-        private void EvenInit()
+        private void EventInit()
         {
             // 监控显示器电源模式定时器
             timer.Elapsed += new ElapsedEventHandler(TimerPower_Tick);
@@ -274,12 +275,12 @@ namespace I_Menu.Data
             if (bResolutionNotifier)
             {
                 curDisplay.displayConfig.pictureConfig.ResolutionNotifier = true;
-                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, 2);
+                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, (int)ResolutionNotifier_E.ResolutionNotifier__On);
             }
             else
             {
                 curDisplay.displayConfig.pictureConfig.ResolutionNotifier = false;
-                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, 0);
+                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xE9_DisplayResolutionNotifierSet, (int)ResolutionNotifier_E.ResolutionNotifier__Off);
             }
         }
 
@@ -353,8 +354,7 @@ namespace I_Menu.Data
             // 检测定时开关机
             if (curDisplay.displayConfig.powerConfig.PowerScheduleCheck)
             {
-                DateTime datetime = System.DateTime.Now;
-                string time = datetime.ToShortTimeString().ToString();
+                string time = DateTime.Now.ToShortTimeString();
                 if (time.Equals(curDisplay.displayConfig.powerConfig.PowerOffTime))
                 {
                     string week = System.DateTime.Now.DayOfWeek.ToString();
@@ -455,23 +455,23 @@ namespace I_Menu.Data
 
         // 5、声音-静音
         // 第34章：显示器消音使能
-        public void SetDisplayAudiomMuteOn()
+        public void SetDisplayAudioMuteOn()
         {
             if (curDisplay.displayConfig.setupConfig.Mute == false)
             {
                 curDisplay.displayConfig.setupConfig.Mute = true;
-                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x8D_AudioMuteSet, 1);
+                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x8D_AudioMuteSet, CGMenuUICmdVal.Mute_On);
             }
         }
 
         // 5、声音-静音
         // 第34章：显示器消音使能
-        public void SetDisplayAudiomMuteOff()
+        public void SetDisplayAudioMuteOff()
         {
             if (curDisplay.displayConfig.setupConfig.Mute == true)
             {
                 curDisplay.displayConfig.setupConfig.Mute = false;
-                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x8D_AudioMuteSet, 2);
+                DDCHelperAPI.setStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0x8D_AudioMuteSet, CGMenuUICmdVal.Mute_Off);
             }
         }
 
@@ -544,11 +544,11 @@ namespace I_Menu.Data
 
         // 7、角度
         // 这里应该没有DDC-CI指令，只能用系统调用
-        public void SetDisplayRotate(string sDegreen)
+        public void SetDisplayRotate(string sDegree)
         {
-            if (sDegreen == curDisplay.displayConfig.setupConfig.curOrientation) return;
-            curDisplay.displayConfig.setupConfig.curOrientation = sDegreen;
-            CWinSysDisplay.setOrientation(sDegreen, sDeviceName);
+            if (sDegree == curDisplay.displayConfig.setupConfig.curOrientation) return;
+            curDisplay.displayConfig.setupConfig.curOrientation = sDegree;
+            CWinSysDisplay.setOrientation(sDegree, sDeviceName);
         }
 
         // 监控显示器旋转方向的定时器
@@ -556,7 +556,7 @@ namespace I_Menu.Data
         {
             int outvalue = 0;
             var retvalue = DDCHelperAPI.getStandardDDCCIValue_CS(G_DisplayIDIndex, eVCPOpCode_E._0xAA_ScreenOrientation, ref outvalue);
-            _logger.LogDebug("retvalue = " + (retvalue).ToString());
+            _logger.LogDebug("retvalue = " + retvalue);
             if (iPreValue == retvalue)
                 return;
             if (retvalue == 1 || retvalue == 2 || retvalue == 3 || retvalue == 4)
@@ -589,10 +589,10 @@ namespace I_Menu.Data
             {
                 if (!AutomaticTimer.Enabled)
                 {
-                    AutomaticTimer.Interval = MaxMillisecondsTimeout;
+                    AutomaticTimer.Interval = RotateIntervalMilliseconds;
                     AutomaticTimer.Enabled = true;
                     AutomaticTimer.Start();
-                    _logger.LogDebug(AppendText + " = Enable");
+                    _logger.LogDebug(RotateTimerName + " = Enable");
                 }
             }
             else

@@ -7,8 +7,8 @@ namespace I_Menu.Entities
     public class Display
     {
         public IntPtr Handle { get; set; } = IntPtr.Zero;
-        public I_Menu.Entities.DevicesSupport.DisplaySupport displaySupport = new I_Menu.Entities.DevicesSupport.DisplaySupport();
-        public I_Menu.Entities.DevicesConfig.DisplayConfig.DisplayConfig displayConfig = new I_Menu.Entities.DevicesConfig.DisplayConfig.DisplayConfig();
-        public I_Menu.Entities.DevicesConfig.DisplayConfig.DisplayConfig displayConfigBack = null;
+        public DisplaySupport displaySupport = new DisplaySupport();
+        public DisplayConfig displayConfig = new DisplayConfig();
+        public DisplayConfig displayConfigBack = null;
     }
 }

@@ -56,7 +56,7 @@ namespace I_Menu.Hubs
                         }
                     }
                 }
-                object msg = service.FieldType.GetMethod(param.MethodID).Invoke(_serviceProvider.GetService(service.FieldType), ArgsList.ToArray());
+                service.FieldType.GetMethod(param.MethodID).Invoke(_serviceProvider.GetService(service.FieldType), ArgsList.ToArray());
 
                 if (param.MethodID.Contains("Reset") || param.MethodID.Contains("AutoVGA"))
                 {
@@ -67,7 +67,7 @@ namespace I_Menu.Hubs
                 if (param.MethodID.Contains("Switch") || param.MethodID.Contains("Rescan") || param.MethodID.Equals("SetMonitor") || param.MethodID.Equals("Reset"))
                 {
                     Clients.All.SendAsync("receiveConfigData", _displayService.GetDisplayConfig());
-                    Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySuppost());
+                    Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySupport());
                 }
             }
             catch (Exception ex)
@@ -80,7 +80,7 @@ namespace I_Menu.Hubs
         public override Task OnConnectedAsync()
         {
             Clients.All.SendAsync("receiveConfigData", _displayService.GetDisplayConfig());
-            Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySuppost());
+            Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySupport());
             return base.OnConnectedAsync();
 
         }

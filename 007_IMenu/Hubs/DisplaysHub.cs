@@ -22,7 +22,7 @@ namespace I_Menu.Hubs
         public override Task OnConnectedAsync()
         {
             Clients.All.SendAsync("receiveConfigData", _displayService.GetDisplayConfig());
-            Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySuppost());
+            Clients.All.SendAsync("receiveSupportData", _displayService.GetDisplaySupport());
             return base.OnConnectedAsync();
 
         }

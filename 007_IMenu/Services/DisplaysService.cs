@@ -12,7 +12,7 @@ namespace I_Menu.Services
     public class DisplaysService : IDisplayService
     {
         private readonly DisplaysContext _displaysContext;
-        public ConcurrentDictionary<string, bool> isDo = new ConcurrentDictionary<string, bool>();
+        public ConcurrentDictionary<string, bool> dicSetRunning = new ConcurrentDictionary<string, bool>();
 
         public ConcurrentDictionary<string, int> TempValues = new ConcurrentDictionary<string, int>();
 
@@ -129,10 +129,10 @@ namespace I_Menu.Services
         {
             if (bMute)
             {
-                _displaysContext.SetDisplayAudiomMuteOn();
+                _displaysContext.SetDisplayAudioMuteOn();
                 return;
             }
-            _displaysContext.SetDisplayAudiomMuteOff();
+            _displaysContext.SetDisplayAudioMuteOff();
         }
 
         public void SetVolume(int iVolume)
@@ -235,24 +235,24 @@ namespace I_Menu.Services
             return JsonConvert.SerializeObject(_displaysContext.curDisplay.displayConfig.displayInfo);
         }
 
-        public string GetDisplaySuppost()
+        public string GetDisplaySupport()
         {
             return JsonConvert.SerializeObject(_displaysContext.curDisplay.displaySupport);
         }
 
 
-        public void FrequentSet(string NewValue, Action<int> setAction, Func<int> getAction)
+        public void FrequentSet(string sValueName, Action<int> setAction, Func<int> getAction)
         {
-            if (isDo.TryAdd(NewValue, true))
+            if (dicSetRunning.TryAdd(sValueName, true))
             {
                 Task.Run(() =>
                 {
-                    setAction(TempValues[NewValue]);
-                    while (TempValues[NewValue] != getAction())
+                    setAction(TempValues[sValueName]);
+                    while (TempValues[sValueName] != getAction())
                     {
-                        setAction(TempValues[NewValue]);
+                        setAction(TempValues[sValueName]);
                     }
-                    isDo.TryRemove(NewValue, out _);
+                    dicSetRunning.TryRemove(sValueName, out _);
                 });
             }
         }
