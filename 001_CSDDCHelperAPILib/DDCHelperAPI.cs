@@ -471,10 +471,10 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abRecv = new byte[520];
             stDDCAPIPackage_t.iFlag = 1;
 
-            stDDCAPIPackage_t.abSend[0] = (byte)0x01;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x01;//长度
             stDDCAPIPackage_t.abSend[1] = (byte)eVCPOpBRISALIOAppCommand_e;//0xE3
             stDDCAPIPackage_t.abSend[2] = (byte)eVCPOpTPVACode_e;//0x07
-            stDDCAPIPackage_t.abSend[3] = (byte)extCode; //扩展码口
+            stDDCAPIPackage_t.abSend[3] = extCode; //扩展码口
             stDDCAPIPackage_t.iabSendLength = 4;
             stDDCAPIPackage_t.iabRecvLength = 8;
             lock (DDCCIDrvLock)
@@ -515,7 +515,7 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abRecv = new byte[520];
             stDDCAPIPackage_t.Command = (byte)eVCPOpCode_e;
             stDDCAPIPackage_t.iFlag = 1; //设置为1的含义为 8位
-            stDDCAPIPackage_t.abSend[0] = (byte)0x01;
+            stDDCAPIPackage_t.abSend[0] = 0x01;
             stDDCAPIPackage_t.abSend[1] = (byte)eVCPOpCode_e;
             stDDCAPIPackage_t.iabSendLength = 2;
             lock (DDCCIDrvLock)
@@ -546,7 +546,7 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abSend = new byte[520];
             stDDCAPIPackage_t.Command = (byte)eVCPOpCode_e;
             stDDCAPIPackage_t.iFlag = 1; //设置为1的含义为 8位
-            stDDCAPIPackage_t.abSend[0] = (byte)0x03;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x03;//长度
             stDDCAPIPackage_t.abSend[1] = (byte)eVCPOpCode_e;
             stDDCAPIPackage_t.abSend[2] = ((byte)((i32Value >> 8) & 0xFF));
             stDDCAPIPackage_t.abSend[3] = ((byte)(i32Value & 0xFF));
@@ -600,10 +600,10 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abRecv = new byte[520];
             stDDCAPIPackage_t.iFlag = 1;
 
-            stDDCAPIPackage_t.abSend[0] = (byte)0x01;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x01;//长度
             stDDCAPIPackage_t.abSend[1] = (byte)eVCPOpBRISALIOAppCommand_e;//0xE3
             stDDCAPIPackage_t.abSend[2] = (byte)eVCPOpTPVACode_e;//0x07
-            stDDCAPIPackage_t.abSend[3] = (byte)extCode; //扩展码口
+            stDDCAPIPackage_t.abSend[3] = extCode; //扩展码口
             stDDCAPIPackage_t.iabSendLength = 4;
 
             stDDCAPIPackage_t.iabRecvLength = 8;
@@ -639,10 +639,10 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abSend = new byte[520];
             stDDCAPIPackage_t.iFlag = 2;
 
-            stDDCAPIPackage_t.abSend[0] = (byte)0x03;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x03;//长度
             stDDCAPIPackage_t.abSend[1] = (byte)eVCPOpBRISALIOAppCommand_e;
             stDDCAPIPackage_t.abSend[2] = (byte)eVCPOpTPVACode_e;
-            stDDCAPIPackage_t.abSend[3] = (byte)extCode; //扩展码口
+            stDDCAPIPackage_t.abSend[3] = extCode; //扩展码口
             stDDCAPIPackage_t.abSend[4] = ((byte)((i32Value >> 8) & 0xFF));
             stDDCAPIPackage_t.abSend[5] = ((byte)(i32Value & 0xFF));
             stDDCAPIPackage_t.iabSendLength = 6;
@@ -680,7 +680,7 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abRecv = new byte[520];
             stDDCAPIPackage_t.iFlag = 1;
 
-            stDDCAPIPackage_t.abSend[0] = (byte)0x01;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x01;//长度
 
             for (int i = 0; i < iArrayLength; i++)
             {
@@ -718,7 +718,7 @@ namespace CSDDCHelperAPILib
             stDDCAPIPackage_t.abSend = new byte[520];
             stDDCAPIPackage_t.iFlag = 2;
 
-            stDDCAPIPackage_t.abSend[0] = (byte)0x03;//长度
+            stDDCAPIPackage_t.abSend[0] = 0x03;//长度
             for (int i = 0; i < iArrayLength; i++)
             {
                 stDDCAPIPackage_t.abSend[i + 1] = bArraySend[i];

@@ -96,10 +96,10 @@ namespace CDirectoryDealLib
                 {
                     foreach (var item in Directory.GetFiles(sFolderPath))
                     {
-                        string s = Path.GetExtension(item);
-                        string t = Path.GetFileNameWithoutExtension(item);
+                        string sExtension = Path.GetExtension(item);
+                        string sFileName = Path.GetFileNameWithoutExtension(item);
 
-                        if (true == sSuffix.Equals(s) && t.Contains(sNameContain))
+                        if (true == sSuffix.Equals(sExtension) && sFileName.Contains(sNameContain))
                         {
                             if (false == DeleteFile(item))
                                 return false;
@@ -294,8 +294,8 @@ namespace CDirectoryDealLib
 
                 if (File.Exists(sSrcFilePath))
                 {
-                    string s = Path.GetDirectoryName(destFilePath) + CSeparator.sPathDiv + Path.GetFileName(sSrcFilePath);
-                    File.Copy(sSrcFilePath, s, true);
+                    string sDestFilePath = Path.GetDirectoryName(destFilePath) + CSeparator.sPathDiv + Path.GetFileName(sSrcFilePath);
+                    File.Copy(sSrcFilePath, sDestFilePath, true);
                 }
 
                 return true;

@@ -7,15 +7,15 @@ namespace CDirectoryDealLib
         public static string getShortCutTargetPath(string sShortPath)
         {
             IWshShortcut link;
-            string strCONNECTIONPATH = string.Empty;
+            string sTargetPath = string.Empty;
 
             if (System.IO.File.Exists(sShortPath))
             {
                 WshShell shell = new WshShell();
                 link = (IWshShortcut)shell.CreateShortcut(sShortPath);
-                strCONNECTIONPATH = link.TargetPath; // -- Target 
+                sTargetPath = link.TargetPath; // -- Target 
             }
-            return strCONNECTIONPATH;
+            return sTargetPath;
         }
     }
 }

@@ -44,8 +44,7 @@ namespace CStorageLib.XMLConfig
                 {
                     XmlSerializer xmlSer = new XmlSerializer(obj.GetType());
 
-                    Object newObj = xmlSer.Deserialize(sr);
-                    obj = (T)newObj;
+                    obj = (T)xmlSer.Deserialize(sr);
                 }
                 finally
                 { sr.Close(); }

@@ -58,17 +58,17 @@ namespace CStorageLib.XMLConfig
         /// <param name="CXMLUpgrade_c"></param>
         public static void AddXMLNode(string strPath, CXMLUpgrade CXMLUpgrade_c)
         {
-            System.Reflection.PropertyInfo[] p = CXMLUpgrade_c.GetType().GetProperties();
+            System.Reflection.PropertyInfo[] ps = CXMLUpgrade_c.GetType().GetProperties();
 
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.Load(strPath);
 
             XmlNode xmlNode = xmlDocument.CreateElement(CXMLUpgrade.UpgradeFileInfo);
             XmlNode newNode;
-            foreach (System.Reflection.PropertyInfo i in p)
+            foreach (System.Reflection.PropertyInfo p in ps)
             {
-                newNode = xmlDocument.CreateElement(i.Name);
-                newNode.InnerText = Convert.ToString(i.GetValue(CXMLUpgrade_c, null));
+                newNode = xmlDocument.CreateElement(p.Name);
+                newNode.InnerText = Convert.ToString(p.GetValue(CXMLUpgrade_c, null));
                 xmlNode.AppendChild(newNode);
             }
 

@@ -241,7 +241,7 @@ namespace CSystemLib.User32
 
         public static DisplayConfigTopologyId GetCurrentMonitorMode(QueryDisplayFlags pathType = QueryDisplayFlags.DatabaseCurrent)
         {
-            var path = DisplayConfigTopologyId.Zero;
+            var topologyId = DisplayConfigTopologyId.Zero;
 
             int numPathArrayElements;
             int numModeInfoArrayElements;
@@ -254,7 +254,7 @@ namespace CSystemLib.User32
             var pathInfoArray = new DisplayConfigPathInfo[numPathArrayElements];
             var modeInfoArray = new DisplayConfigModeInfo[numModeInfoArrayElements];
             statusCode = (pathType == QueryDisplayFlags.DatabaseCurrent) ?
-            QueryDisplayConfig(pathType, ref numPathArrayElements, pathInfoArray, ref numModeInfoArrayElements, modeInfoArray, out path) :
+            QueryDisplayConfig(pathType, ref numPathArrayElements, pathInfoArray, ref numModeInfoArrayElements, modeInfoArray, out topologyId) :
             QueryDisplayConfig(pathType, ref numPathArrayElements, pathInfoArray, ref numModeInfoArrayElements, modeInfoArray, (IntPtr)0);
             if (statusCode != StatusCode.Success)
             {
@@ -262,7 +262,7 @@ namespace CSystemLib.User32
             }
 
 
-            return path;
+            return topologyId;
         }
 
 
@@ -275,22 +275,22 @@ namespace CSystemLib.User32
             {
                 case 0:
                     //Internal
-                    changeType = SDC_APPLY | 0x0000001;
+                    changeType = SDC_APPLY | (uint)DisplayConfigTopologyId.Internal;
                     break;
                 case 1:
                     //Clone
-                    changeType = SDC_APPLY | 0x00000002;
+                    changeType = SDC_APPLY | (uint)DisplayConfigTopologyId.Clone;
                     break;
                 case 2:
                     //Extend
-                    changeType = SDC_APPLY | 0x00000004;
+                    changeType = SDC_APPLY | (uint)DisplayConfigTopologyId.Extend;
                     break;
                 case 3:
                     //External
-                    changeType = SDC_APPLY | 0x00000008;
+                    changeType = SDC_APPLY | (uint)DisplayConfigTopologyId.External;
                     break;
                 default:
-                    changeType = SDC_APPLY | 0x0000001;
+                    changeType = SDC_APPLY | (uint)DisplayConfigTopologyId.Internal;
                     break;
             }
 

@@ -43,8 +43,8 @@ namespace SecurityLib.Base64
         private static string Base64Decode(Encoding encodeType, string result)
         {
             string sResult = string.Empty;
-            byte[] testtmp = Convert.FromBase64String(result);
-            sResult = StringDeal.byteToString(testtmp);
+            byte[] bytOut = Convert.FromBase64String(result);
+            sResult = StringDeal.byteToString(bytOut);
             return sResult;
         }
     }

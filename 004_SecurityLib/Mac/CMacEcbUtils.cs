@@ -15,11 +15,9 @@ namespace SecurityLib.Mac
 
         public static void mainTest()
         {
-            string str03310 = "00000000000000000000000000000000"; //32位
-            string inputTmk = str03310;
+            string inputTmk = "00000000000000000000000000000000"; //32位
 
-            string str = "A856D7477CDCEB1D0F9D9139DCAD657B3FFC3E2B7533A31501A0391570F49388"; //64位
-            string inputData = str;
+            string inputData = "A856D7477CDCEB1D0F9D9139DCAD657B3FFC3E2B7533A31501A0391570F49388"; //64位
 
             //新信安密钥一般不会出错           
             byte[] key = StringDeal.stringToabByte(inputTmk);

@@ -167,8 +167,7 @@ namespace WFCloudPayLocalSystem.Des
             if (null == deDataEcode)
             { return string.Empty; }
 
-            string sCoverToString = Encoding.UTF8.GetString(deDataEcode).TrimEnd('\0');
-            return sCoverToString;
+            return Encoding.UTF8.GetString(deDataEcode).TrimEnd('\0');
 
         }
         public static string Des3EncodeECBString(string sKey, string Encrypt3DesData)
@@ -193,8 +192,7 @@ namespace WFCloudPayLocalSystem.Des
             if (null == deDataEcode)
             { return string.Empty; }
 
-            string sCoverToString = StringDeal.byteToString(deDataEcode);
-            return sCoverToString;
+            return StringDeal.byteToString(deDataEcode);
 
         }
         public static string Des3EncodeECBTMKKey(string sTMKKey, string Key)
